@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class IncreasesSpeedOnCapture : MonoBehaviour
+{
+    public float Value = 0.1f;
+}

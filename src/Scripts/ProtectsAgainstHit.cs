@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ProtectsAgainstHit : MonoBehaviour
+{
+    public int NumberLeft = 1;
+}
