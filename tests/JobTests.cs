@@ -84,4 +84,11 @@ public class JobTests : IDisposable
         Assert.DoesNotContain("sound: music", Play("wait 1.9"));
         Assert.Contains("sound: music", Play("wait 0.2"));
     }
+
+    [Fact]
+    public void CursorShowsPressedWhileTheMouseIsHeld()
+    {
+        Assert.Contains("cursor: pressed", Play("mouse down"));
+        Assert.Contains("cursor: default", Play("mouse up"));
+    }
 }

@@ -30,11 +30,11 @@ public class CursorController : MonoBehaviour
     {
         if (Input.GetMouseButton(0))
         {
-            Cursor.SetCursor(DefaultCursor, hotSpot, cursorMode);
+            Cursor.SetCursor(PressedCursor, hotSpot, cursorMode);
         }
         else
         {
-            Cursor.SetCursor(PressedCursor, hotSpot, cursorMode);
+            Cursor.SetCursor(DefaultCursor, hotSpot, cursorMode);
         }
     }
 }
