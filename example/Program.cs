@@ -100,6 +100,10 @@ public static class Game
     static void Show(Transform t, string indent)
     {
         GameObject g = t.gameObject;
+        if (!g.activeSelf)
+        {
+            return;
+        }
         Canvas canvas = g.GetComponent<Canvas>();
         string seen = canvas != null ? (canvas.enabled ? "on" : "off")
             : g.GetComponent<TextMeshProUGUI>() is TextMeshProUGUI text ? "\"" + text.text?.Replace("\n", " | ") + "\""
@@ -108,10 +112,6 @@ public static class Game
             : g.GetComponent<Animator>() is Animator animator ? "page " + (animator.Triggers == "" ? "0" : animator.Triggers)
             : g.GetComponent<SpriteRenderer>() is SpriteRenderer sprite ? (sprite.enabled ? "at " + t.position : "hidden")
             : null;
-        if (!g.activeSelf)
-        {
-            return;
-        }
         if (seen != null)
         {
             Console.WriteLine(indent + g.name + ": " + seen);

@@ -47,7 +47,7 @@ public class JobTests : IDisposable
         return Time.time - start;
     }
 
-    // Starts a game with the chain at the centre and no new units; with only the named obstacle kind, the chain out of its way, or with none.
+    // Starts a game with the chain at the centre and no new units; with one obstacle of the named kind, the chain out of its way, or with none.
     PlayerController StartGame(string obstacle = null)
     {
         Play("click Start");
@@ -58,6 +58,7 @@ public class JobTests : IDisposable
         PlayerController players = Get<PlayerController>("Players");
         players.Players.ForEach(p => p.GetComponent<BoxCollider2D>().enabled = obstacle == null);
         Play("wait 0.04");
+        obstacles.enabled = false;
         players.Players[0].transform.position = new Vector3(0, 0, 0);
         players.Players[1].transform.position = new Vector3(-2, 0, 0);
         return players;
@@ -202,7 +203,6 @@ public class JobTests : IDisposable
     public void MovingObstaclesAreWarnedOfLoopTheirSoundAndLeave()
     {
         StartGame("Blade");
-        Get<ObstacleSpawner>("ObstacleSpawner").enabled = false;
         Assert.True(Get<ObstacleSpawner>("ObstacleSpawner").ObstaclesPerSecond > 0.4f);
         AudioSource loop = MusicController.Instance.LoopSounds[0];
         Until(() => Game.Find("ExclamationMark(Clone)") != null);
@@ -216,7 +216,6 @@ public class JobTests : IDisposable
     public void MeteorsAreWarnedOfLandLeaveACraterAndGo()
     {
         StartGame("Meteor");
-        Get<ObstacleSpawner>("ObstacleSpawner").enabled = false;
         FallingObstacle meteor = Get<FallingObstacle>("Meteor(Clone)");
         Assert.NotNull(Game.Find("ExclamationMark(Clone)"));
         Until(() => meteor.ChildObject.activeSelf);
@@ -231,7 +230,6 @@ public class JobTests : IDisposable
     public void AFallingEnemyAppearsThenLeavesACraterAndGoes()
     {
         StartGame("FallingEnemy");
-        Get<ObstacleSpawner>("ObstacleSpawner").enabled = false;
         FallingEnemy enemy = Get<FallingEnemy>("FallingEnemy(Clone)");
         Assert.InRange(Until(() => enemy.ChildObject.activeSelf), 1.9f, 2.1f);
         Assert.InRange(Until(() => enemy.Crater.activeSelf && !enemy.Meteor.activeSelf), 0.9f, 1.1f);

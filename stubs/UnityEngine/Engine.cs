@@ -29,6 +29,7 @@ namespace UnityEngine
             }
             Objects.Clear();
             Doomed.Clear();
+            SceneToLoad = null;
             touching.Clear();
             Input.Axes.Clear();
             Input.LeftButtonHeld = false;

@@ -13,8 +13,8 @@ namespace UnityEngine
             this.y = y;
         }
 
-        public float magnitude => MathF.Sqrt(x * x + y * y);
-        public Vector2 normalized => magnitude > 1e-5f ? this * (1 / magnitude) : new Vector2(0, 0);
+        public float magnitude => ((Vector3)this).magnitude;
+        public Vector2 normalized => ((Vector3)this).normalized;
 
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
