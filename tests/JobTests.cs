@@ -232,6 +232,7 @@ public class JobTests : IDisposable
         StartGame("FallingEnemy");
         FallingEnemy enemy = Get<FallingEnemy>("FallingEnemy(Clone)");
         Assert.InRange(Until(() => enemy.ChildObject.activeSelf), 1.9f, 2.1f);
+        Assert.Null(Game.Find("ExclamationMark(Clone)"));
         Assert.InRange(Until(() => enemy.Crater.activeSelf && !enemy.Meteor.activeSelf), 0.9f, 1.1f);
         Assert.InRange(Until(() => Game.Find("FallingEnemy(Clone)") == null), 1.9f, 2.1f);
     }

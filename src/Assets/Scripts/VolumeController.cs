@@ -17,8 +17,8 @@ public class VolumeController : MonoBehaviour
             PlayerPrefs.SetFloat("SoundVolume", 0.4f);
         }
         MusicController.Instance.SetSoundVolume(PlayerPrefs.GetFloat("SoundVolume"));
-        SoundTextToDisplay = Mathf.Round(SoundSlider.value * 100).ToString() + "%";
         SoundSlider.value = PlayerPrefs.GetFloat("SoundVolume");
+        SoundTextToDisplay = Mathf.Round(SoundSlider.value * 100).ToString() + "%";
         SoundText.text = SoundTextToDisplay;
 
         if (!PlayerPrefs.HasKey("MusicVolume"))
@@ -26,8 +26,8 @@ public class VolumeController : MonoBehaviour
             PlayerPrefs.SetFloat("MusicVolume", 0.4f);
         }
         MusicController.Instance.SetVolume(PlayerPrefs.GetFloat("MusicVolume"));
-        MusicTextToDisplay = Mathf.Round(MusicSlider.value * 100).ToString() + "%";
         MusicSlider.value = PlayerPrefs.GetFloat("MusicVolume");
+        MusicTextToDisplay = Mathf.Round(MusicSlider.value * 100).ToString() + "%";
         MusicText.text = MusicTextToDisplay;
 
         PlayerPrefs.Save();

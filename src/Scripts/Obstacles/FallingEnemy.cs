@@ -34,6 +34,7 @@ public class FallingEnemy : MonoBehaviour
     IEnumerator Appear()
     {
         enabled = false;
+        Destroy(Exclam);
         ChildObject.SetActive(true);
         StartCoroutine(EnableCrater());
         yield return new WaitForSeconds(DisappearTime);
