@@ -20,7 +20,7 @@ public class PlayerController : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        Vector2 pos = (Vector2)Camera.main.ScreenToWorldPoint(new Vector3((0.9f * rnd.Next(0, Screen.width)), (0.9f * rnd.Next(0, Screen.height)), 0));
+        Vector2 pos = Camera.main.ScreenToWorldPoint(new Vector3((0.9f * rnd.Next(0, Screen.width)), (0.9f * rnd.Next(0, Screen.height)), 0));
         Players[0].transform.position = pos;
         Players[1].transform.position = pos + (Vector2)Players[1].transform.position;
         
@@ -51,8 +51,7 @@ public class PlayerController : MonoBehaviour
         for (int i = 0; i < Players.Count; i++)
         {
             Transform T = Players[i].transform;
-            Vector2 pos = new Vector2(Mathf.Clamp(T.position.x, -8.25f, 8.25f), Mathf.Clamp(T.position.y, -4.25f, 4.25f));
-            T.position = pos;
+            T.position = new Vector2(Mathf.Clamp(T.position.x, -8.25f, 8.25f), Mathf.Clamp(T.position.y, -4.25f, 4.25f));
         }
     }
 

@@ -41,8 +41,6 @@ public class PlayerSpawner : MonoBehaviour
 
         Vector2 screenPos = new Vector2(Screen.width / 2f + (rnd.Next(BoxSize.x) - BoxSize.x / 2f), Screen.height / 2f + (rnd.Next(BoxSize.y) - BoxSize.y / 2f));
         
-        Vector3 pos = Camera.main.ScreenToWorldPoint(new Vector3(screenPos.x, screenPos.y, 10));
-
-        o.transform.position = pos;
+        o.transform.position = Camera.main.ScreenToWorldPoint(new Vector3(screenPos.x, screenPos.y, 10));
     }
 }

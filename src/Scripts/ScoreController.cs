@@ -72,14 +72,12 @@ public class ScoreController : MonoBehaviour
 
     private string GetScore()
     {
-        string s = string.Format("Score\n{0}\n{1}\n{2}", GreatestChain, TotalRecruited, FormatTime(TimeSurvived));
-        return s;
+        return string.Format("Score\n{0}\n{1}\n{2}", GreatestChain, TotalRecruited, FormatTime(TimeSurvived));
     }
 
     private string GetHighScore()
     {
-        string s = string.Format("High Score\n{0}\n{1}\n{2}", PlayerPrefs.GetInt("GreatestChain"), PlayerPrefs.GetInt("TotalRecruited"), FormatTime(PlayerPrefs.GetFloat("TimeSurvived")));
-        return s;
+        return string.Format("High Score\n{0}\n{1}\n{2}", PlayerPrefs.GetInt("GreatestChain"), PlayerPrefs.GetInt("TotalRecruited"), FormatTime(PlayerPrefs.GetFloat("TimeSurvived")));
     }
 
     private string FormatTime(float time)

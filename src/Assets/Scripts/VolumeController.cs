@@ -6,10 +6,8 @@ public class VolumeController : MonoBehaviour
 {
     public Slider SoundSlider;
     public TextMeshProUGUI SoundText;
-    private string SoundTextToDisplay;
     public Slider MusicSlider;
     public TextMeshProUGUI MusicText;
-    private string MusicTextToDisplay;
     private void Start()
     {
         if (!PlayerPrefs.HasKey("SoundVolume"))
@@ -18,8 +16,7 @@ public class VolumeController : MonoBehaviour
         }
         MusicController.Instance.SetSoundVolume(PlayerPrefs.GetFloat("SoundVolume"));
         SoundSlider.value = PlayerPrefs.GetFloat("SoundVolume");
-        SoundTextToDisplay = Mathf.Round(SoundSlider.value * 100).ToString() + "%";
-        SoundText.text = SoundTextToDisplay;
+        SoundText.text = Mathf.Round(SoundSlider.value * 100).ToString() + "%";
 
         if (!PlayerPrefs.HasKey("MusicVolume"))
         {
@@ -27,15 +24,13 @@ public class VolumeController : MonoBehaviour
         }
         MusicController.Instance.SetVolume(PlayerPrefs.GetFloat("MusicVolume"));
         MusicSlider.value = PlayerPrefs.GetFloat("MusicVolume");
-        MusicTextToDisplay = Mathf.Round(MusicSlider.value * 100).ToString() + "%";
-        MusicText.text = MusicTextToDisplay;
+        MusicText.text = Mathf.Round(MusicSlider.value * 100).ToString() + "%";
 
         PlayerPrefs.Save();
     }
     public void UpdateVolume()
     {
-        SoundTextToDisplay = Mathf.Round(SoundSlider.value * 100).ToString() + "%";
-        SoundText.text = SoundTextToDisplay;
+        SoundText.text = Mathf.Round(SoundSlider.value * 100).ToString() + "%";
 
         MusicController.Instance.SoundVolume = SoundSlider.value;
         PlayerPrefs.SetFloat("SoundVolume", SoundSlider.value);
@@ -46,8 +41,7 @@ public class VolumeController : MonoBehaviour
     }
     public void UpdateMusicVolume()
     {
-        MusicTextToDisplay = Mathf.Round(MusicSlider.value * 100).ToString() + "%";
-        MusicText.text = MusicTextToDisplay;
+        MusicText.text = Mathf.Round(MusicSlider.value * 100).ToString() + "%";
 
         MusicController.Instance.Volume = MusicSlider.value;
         PlayerPrefs.SetFloat("MusicVolume", MusicSlider.value);

@@ -27,8 +27,7 @@ public class FallingObstacle : MonoBehaviour
         DisappearTime = ((1 / SpeedFactor) * DisappearTime);
         Speed = SpeedFactor * Speed;
         BoxSize = new Vector2Int(Screen.width, Screen.height);
-        Vector3 pos = Camera.main.ScreenToWorldPoint(new Vector3(rnd.Next(BoxSize.x), rnd.Next(BoxSize.y), 10));
-        transform.position = pos;
+        transform.position = Camera.main.ScreenToWorldPoint(new Vector3(rnd.Next(BoxSize.x), rnd.Next(BoxSize.y), 10));
         Exclam = Instantiate(Resources.Load("Prefabs/ExclamationMark")) as GameObject;
         Exclam.transform.position = new Vector2(transform.position.x, transform.position.y);
     }
