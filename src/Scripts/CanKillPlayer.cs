@@ -4,7 +4,7 @@ using UnityEngine;
 public class CanKillPlayer : MonoBehaviour
 {
     private PlayerController playerController;
-    private PlayerSpawner PS;
+    private PlayerSpawner playerSpawner;
     private void OnTriggerEnter2D(Collider2D collision)
     {
         //A player that's captured
@@ -63,6 +63,6 @@ public class CanKillPlayer : MonoBehaviour
     private void Awake()
     {
         playerController = FindObjectOfType<PlayerController>();
-        PS = FindObjectOfType<PlayerSpawner>();
+        playerSpawner = FindObjectOfType<PlayerSpawner>();
     }
 }

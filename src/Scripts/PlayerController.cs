@@ -61,8 +61,8 @@ public class PlayerController : MonoBehaviour
         {
             Transform ThisT = Players[i].transform;
             Transform T = Players[i - 1].transform;
-            Vector3 tempV3 = ThisT.position - T.position;
-            Vector3 followV3 = T.position + tempV3.normalized * Spacing;
+            Vector3 offset = ThisT.position - T.position;
+            Vector3 followV3 = T.position + offset.normalized * Spacing;
             ThisT.position = Vector3.Lerp(ThisT.position, followV3, FollowSpeed);
         }
     }

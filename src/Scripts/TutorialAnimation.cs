@@ -2,35 +2,35 @@ using UnityEngine;
 
 public class TutorialAnimation : MonoBehaviour
 {
-    private Animator an;
+    private Animator animator;
     private int currentState;
     // Start is called before the first frame update
     void Start()
     {
-        an = GetComponent<Animator>();
+        animator = GetComponent<Animator>();
     }
 
     public void IncreaseTutorialPicture()
     {
         currentState++;
         currentState = Mathf.Clamp(currentState, 0, 4);
-        an.ResetTrigger("0");
-        an.ResetTrigger("1");
-        an.ResetTrigger("2");
-        an.ResetTrigger("3");
-        an.ResetTrigger("4");
-        an.SetTrigger(currentState.ToString());
+        animator.ResetTrigger("0");
+        animator.ResetTrigger("1");
+        animator.ResetTrigger("2");
+        animator.ResetTrigger("3");
+        animator.ResetTrigger("4");
+        animator.SetTrigger(currentState.ToString());
     }
 
     public void DecreaseTutorialPicture()
     {
         currentState--;
         currentState = Mathf.Clamp(currentState, 0, 4);
-        an.ResetTrigger("0");
-        an.ResetTrigger("1");
-        an.ResetTrigger("2");
-        an.ResetTrigger("3");
-        an.ResetTrigger("4");
-        an.SetTrigger(currentState.ToString());
+        animator.ResetTrigger("0");
+        animator.ResetTrigger("1");
+        animator.ResetTrigger("2");
+        animator.ResetTrigger("3");
+        animator.ResetTrigger("4");
+        animator.SetTrigger(currentState.ToString());
     }
 }
